@@ -13,7 +13,20 @@ public class CameraOrbitEx : MonoBehaviour {
 	private float yMaxLi = 85f;
 
 
+    /// <summary>
+    /// Orbits distance away from the target car, facing it: the mouse axes turn the yaw and the
+    /// pitch, and the pitch is kept within yMinLi and yMaxLi.
+    /// </summary>
     void LateUpdate () {
+        if (target_Car) {
+            x += Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime;
+            y -= Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime;
+            y = ClampAngle(y, yMinLi, yMaxLi);
+
+            Quaternion rotation = Quaternion.Euler(y, x, 0);
+            transform.rotation = rotation;
+            transform.position = rotation * new Vector3(0f, 0f, -distance) + target_Car.position;
+        }
     }
 
     /// <summary>
