@@ -32,7 +32,11 @@ public class FrontArrow : MonoBehaviour {
 		shovelAngle = turnJoint(myShovel, shovelAngle - degreesPerStep, shovelMin, shovelMax);
 	}
 
-	static float turnJoint(Transform joint, float angle, float min, float max){
+	/// <summary>
+	/// Sets the joint's z angle, clamped to [min, max], and returns it; RearArrow turns its joints
+	/// with it too.
+	/// </summary>
+	public static float turnJoint(Transform joint, float angle, float min, float max){
 		angle = Mathf.Clamp(angle, min, max);
 		joint.localEulerAngles = new Vector3(joint.localEulerAngles.x, joint.localEulerAngles.y, angle);
 		return angle;

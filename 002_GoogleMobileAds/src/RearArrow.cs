@@ -22,27 +22,27 @@ public class RearArrow : MonoBehaviour {
 	float shovelAngle;
 
 	public void Arm1Up(float amount){
-		arm1Angle = turnJoint(myArm1, arm1Angle + step(amount), arm1Min, arm1Max);
+		arm1Angle = FrontArrow.turnJoint(myArm1, arm1Angle + step(amount), arm1Min, arm1Max);
 	}
 
 	public void Arm1Down(float amount){
-		arm1Angle = turnJoint(myArm1, arm1Angle - step(amount), arm1Min, arm1Max);
+		arm1Angle = FrontArrow.turnJoint(myArm1, arm1Angle - step(amount), arm1Min, arm1Max);
 	}
 
 	public void Arm2Up(float amount){
-		arm2Angle = turnJoint(myArm2, arm2Angle + step(amount), arm2Min, arm2Max);
+		arm2Angle = FrontArrow.turnJoint(myArm2, arm2Angle + step(amount), arm2Min, arm2Max);
 	}
 
 	public void Arm2Down(float amount){
-		arm2Angle = turnJoint(myArm2, arm2Angle - step(amount), arm2Min, arm2Max);
+		arm2Angle = FrontArrow.turnJoint(myArm2, arm2Angle - step(amount), arm2Min, arm2Max);
 	}
 
 	public void ShovelScoopIn(float amount){
-		shovelAngle = turnJoint(myShovel, shovelAngle + step(amount), shovelMin, shovelMax);
+		shovelAngle = FrontArrow.turnJoint(myShovel, shovelAngle + step(amount), shovelMin, shovelMax);
 	}
 
 	public void ShovelScoopOut(float amount){
-		shovelAngle = turnJoint(myShovel, shovelAngle - step(amount), shovelMin, shovelMax);
+		shovelAngle = FrontArrow.turnJoint(myShovel, shovelAngle - step(amount), shovelMin, shovelMax);
 	}
 
 	public void onClick_ShovelScoopIn(float amount){
@@ -55,11 +55,5 @@ public class RearArrow : MonoBehaviour {
 
 	float step(float amount){
 		return Mathf.Abs(amount) * degreesPerStep;
-	}
-
-	static float turnJoint(Transform joint, float angle, float min, float max){
-		angle = Mathf.Clamp(angle, min, max);
-		joint.localEulerAngles = new Vector3(joint.localEulerAngles.x, joint.localEulerAngles.y, angle);
-		return angle;
 	}
 }

@@ -60,14 +60,12 @@ namespace UnityEngine
         public float steerAngle, motorTorque, brakeTorque, rpm;
 
         /// <summary>
-        /// The host's part: where the wheel touches the ground, or null while it is in the air.
+        /// Nothing simulates the ground, so a wheel never touches it.
         /// </summary>
-        public Vector3? groundPoint;
-
         public bool GetGroundHit(out WheelHit hit)
         {
-            hit = new WheelHit { point = groundPoint ?? new Vector3(0, 0, 0) };
-            return groundPoint.HasValue;
+            hit = new WheelHit();
+            return false;
         }
     }
 

@@ -2,7 +2,6 @@
 // nothing is drawn. A load succeeds once the SDK is initialised; what an ad would show or hide is
 // printed. The first commit's AdFailedToLoadEventArgs carries the failures. See README.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
@@ -46,27 +45,18 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize SmartBanner = new AdSize();
     }
 
+    /// <summary>
+    /// No ad is targeted here, so test devices and keywords change nothing.
+    /// </summary>
     public class AdRequest
     {
-        readonly List<string> testDevices = new List<string>(), keywords = new List<string>();
-
         public class Builder
         {
-            readonly AdRequest request = new AdRequest();
+            public Builder AddTestDevice(string deviceId) => this;
 
-            public Builder AddTestDevice(string deviceId)
-            {
-                request.testDevices.Add(deviceId);
-                return this;
-            }
+            public Builder AddKeyword(string keyword) => this;
 
-            public Builder AddKeyword(string keyword)
-            {
-                request.keywords.Add(keyword);
-                return this;
-            }
-
-            public AdRequest Build() => request;
+            public AdRequest Build() => new AdRequest();
         }
     }
 
