@@ -39,7 +39,7 @@ public class myCrate : MonoBehaviour
         if(myCollidedObject.gameObject.name.CompareTo("Tractor")==0){
         print("TELNOTO CRATE OnCollisionExit TRACTOR");
             transform.gameObject.GetComponent<Rigidbody>().isKinematic = false;
-            myRigidbody = myTransform.gameObject.GetComponent<Rigidbody>();
+            myRigidbody = transform.gameObject.GetComponent<Rigidbody>();
             myRigidbody.constraints = RigidbodyConstraints.FreezeAll;
             transform.gameObject.GetComponent<Rigidbody>().isKinematic = true;
         }

@@ -78,9 +78,14 @@ public class PiecesTests : GameTest
         Engine.Run(0.4f);
         Assert.True(elevator.transform.position.y > 0);
 
-        body.isKinematic = false;
-        crate.SendMessage("OnCollisionEnter", new Collision(Get("Tractor")));
-        Assert.True(body.isKinematic);
+        var loose = new GameObject("crate").AddComponent<Rigidbody>();
+        loose.gameObject.AddComponent<myCrate>();
+        Engine.Frame();
+        loose.gameObject.SendMessage("OnCollisionEnter", new Collision(Get("Tractor")));
+        Assert.True(loose.isKinematic);
+        loose.gameObject.SendMessage("OnCollisionExit", new Collision(Get("Tractor")));
+        Assert.Equal((RigidbodyConstraints.FreezeAll, true), (loose.constraints, loose.isKinematic));
+        Assert.DoesNotContain("Exception", Output);
     }
 
     [Fact]
