@@ -108,7 +108,7 @@ public class CarControllerEX : MonoBehaviour {
         yield return new WaitForSeconds(1.0f);
         flipElapsedSecs++;
 
-        StartCoroutine(flipSecs());
+        StartCoroutine("flipSecs");
     }
 
     /// <summary>
@@ -314,12 +314,12 @@ public class CarControllerEX : MonoBehaviour {
         // dynamic again.
         tractorRigidbody.isKinematic = true;
 
-        StopCoroutine(flipSecs());
+        StopCoroutine("flipSecs");
 
         flipElapsedSecs = 0f;
         flipInProgress = true;
 
-        StartCoroutine(flipSecs());
+        StartCoroutine("flipSecs");
     }
 
 
@@ -349,10 +349,11 @@ public class CarControllerEX : MonoBehaviour {
 
             try
             {
-                // Attach points lose their joint and body, so the next turn adds fresh ones.
+                // Attach points lose their joint and body at once, so the next turn, even an undo
+                // turn requested in this frame, adds fresh ones.
                 debrisAttachPoint_front.SetActive(false);
-                Destroy(debrisAttachPoint_front.GetComponent<FixedJoint>());
-                Destroy(debrisAttachPoint_front.GetComponent<Rigidbody>());
+                DestroyImmediate(debrisAttachPoint_front.GetComponent<FixedJoint>());
+                DestroyImmediate(debrisAttachPoint_front.GetComponent<Rigidbody>());
             } catch (System.Exception e)
             {
 
@@ -361,8 +362,8 @@ public class CarControllerEX : MonoBehaviour {
             try
             {
                 debrisAttachPoint_rear.SetActive(false);
-                Destroy(debrisAttachPoint_rear.GetComponent<FixedJoint>());
-                Destroy(debrisAttachPoint_rear.GetComponent<Rigidbody>());
+                DestroyImmediate(debrisAttachPoint_rear.GetComponent<FixedJoint>());
+                DestroyImmediate(debrisAttachPoint_rear.GetComponent<Rigidbody>());
             } catch (System.Exception e)
             {
 

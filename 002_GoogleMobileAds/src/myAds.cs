@@ -97,6 +97,10 @@ public class myAds : MonoBehaviour
             // your admob Unit ID of your ad
             if(myInterstitial == null || !myInterstitial.IsLoaded()) {
                 string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+                // The previous interstitial, loading or shown, is released before it is replaced.
+                if(myInterstitial != null){
+                    myInterstitial.Destroy();
+                }
                 myInterstitial = new InterstitialAd(adUnitId);
 
                 // Called when an ad request has successfully loaded. (alert handlers)

@@ -69,7 +69,7 @@ public class myCameraToggle : MonoBehaviour
         // The rear shovel camera follows the driving script's cameraAngle, except while a flip is
         // in progress.
         if(currentCamGO.name.CompareTo("Camera_shovel_rear") == 0 && CarControllerEXScript.flipInProgress==false){
-            currentCamGO.transform.eulerAngles = new Vector3(0, CarControllerEXScript.cameraAngle,myArm.localRotation.x);
+            currentCamGO.transform.eulerAngles = new Vector3(0, CarControllerEXScript.cameraAngle,myArm.localEulerAngles.x);
         }
 
         if(shouldShake){

@@ -15,9 +15,9 @@ public class myCannonButton : MonoBehaviour
     // ----------------------------------
 
     void OnTriggerEnter(Collider debris){
-        // The collider must have a parent, or this throws. Failures while lighting the fuse are
+        // Only a collider whose parent is a boulder counts. Failures while lighting the fuse are
         // ignored.
-        if(debris.transform.parent.name.Contains("boulder")){
+        if(debris.transform.parent != null && debris.transform.parent.name.Contains("boulder")){
             try{myDynamiteScript.lightFuse();}catch{;}
         }
     }

@@ -74,14 +74,13 @@ public class myCrate : MonoBehaviour
                 print("SPKC myCrate this: " + transform.name);
                 print("SPKC myCrate that: " + myCollidedObject.transform.name);
 
-                // A parented crate releases itself. An unparented crate hitting ground targets the
-                // ground object instead.
+                // The crate releases itself, parented or not.
                 if(transform.parent != null){
                     myTransform = transform;
                 }
 
                 else if(myCollidedObject.transform.name.Contains("Ground_O")){
-                    myTransform = myCollidedObject.transform;
+                    myTransform = transform;
                 }
 
                 else if(myCollidedObject.gameObject.name.Contains("elevator_platform")){

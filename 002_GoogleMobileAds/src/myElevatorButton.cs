@@ -65,7 +65,7 @@ public class myElevatorButton : MonoBehaviour
 	void OnTriggerEnter(Collider debris)
 	{
 		//activate button when boulder is on it
-		if (debris.transform.parent.name.Contains ("boulder")) {
+		if (debris.transform.parent != null && debris.transform.parent.name.Contains ("boulder")) {
 			buttonActivated = true;
 		}
 	}
@@ -74,7 +74,7 @@ public class myElevatorButton : MonoBehaviour
 	{
 		//activate elevator when boulder is on it
 		if (buttonActivated) {
-			if (debris.transform.parent.name.Contains ("boulder")) {
+			if (debris.transform.parent != null && debris.transform.parent.name.Contains ("boulder")) {
 				foundBoulder = true;
 				// Re-arms the one-shot deactivation for the next time the boulder leaves.
 				alreadyDeactivatedElevator = false;

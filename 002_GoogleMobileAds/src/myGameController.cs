@@ -306,8 +306,10 @@ public class myGameController : MonoBehaviour
 			sfxCongrats.Play ();
 		}
 
-		// Saves the level just finished even if it is lower than a previous best.
-		PlayerPrefs.SetInt ("levelMaxBeat", PlayerPrefs.GetInt ("levelCurrent"));
+		// Saves the level just finished only when it beats the previous best, up to the last level.
+		if (PlayerPrefs.GetInt ("levelCurrent") > PlayerPrefs.GetInt ("levelMaxBeat") && PlayerPrefs.GetInt ("levelCurrent") <= maxLevel) {
+			PlayerPrefs.SetInt ("levelMaxBeat", PlayerPrefs.GetInt ("levelCurrent"));
+		}
 		PlayerPrefs.Save ();
 
 		// The last level shows the end-of-game screen in place of the next-level menu.

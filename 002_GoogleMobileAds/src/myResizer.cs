@@ -24,8 +24,7 @@ public class myResizer : MonoBehaviour{
 			if(this.isGrid){
 				RectTransform myRectTransform = this.GetComponent<RectTransform>();
 				if(this.shouldSpread){
-					// The z scale is taken from localPosition.z, as the code stands.
-					myRectTransform.localScale = new Vector3(myRectTransform.localScale.x * this.myHeightRatio,myRectTransform.localScale.y * this.myHeightRatio,myRectTransform.localPosition.z);
+					myRectTransform.localScale = new Vector3(myRectTransform.localScale.x * this.myHeightRatio,myRectTransform.localScale.y * this.myHeightRatio,myRectTransform.localScale.z);
 					
 				}
 
@@ -40,7 +39,7 @@ public class myResizer : MonoBehaviour{
 			if(this.isGrid){
 				RectTransform myRectTransform = this.GetComponent<RectTransform>();
 				if(this.shouldSpread){
-					myRectTransform.localScale = new Vector3(myRectTransform.localScale.x * this.myHeightRatio,myRectTransform.localScale.y * this.myHeightRatio,myRectTransform.localPosition.z);
+					myRectTransform.localScale = new Vector3(myRectTransform.localScale.x * this.myHeightRatio,myRectTransform.localScale.y * this.myHeightRatio,myRectTransform.localScale.z);
 							
 				}
 				

@@ -41,17 +41,16 @@ public class myTriggerBucket : MonoBehaviour {
 	}
 
 	void OnTriggerStay(Collider debris) {
-		// The tag is checked on the collider's parent, so every debris collider must have a
-		// parent.
-		if(detectDebris &&
+		// The tag is checked on the collider's parent; a collider without one is not debris.
+		if(detectDebris && debris.transform.parent != null &&
 			debris.transform.parent.gameObject.CompareTag("Debris")){
 
 			myLastChar = debris.transform.parent.gameObject.name;
-			// Names not ending in a digit get the instance ID and the bucket type appended, so
-			// they are unique for the later name comparison.
+			// Names not ending in a digit get the bucket type and the instance ID appended, once,
+			// so they are unique for the later name comparison.
 			myLastChar = myLastChar.Substring (myLastChar.Length - 1);
 			if(!Char.IsDigit(Char.Parse(myLastChar))){
-				debris.transform.parent.gameObject.name += debris.transform.parent.GetInstanceID().ToString() + bucketType;
+				debris.transform.parent.gameObject.name += bucketType + debris.transform.parent.GetInstanceID().ToString();
 			}
 			myDetectedDebrisList.Add(debris.transform.parent.gameObject);
 		}else{

@@ -19,6 +19,7 @@ public class myTriggerTruck : MonoBehaviour
     private float debrisDetectionCount;
     private bool foundGoldInShovel;
     private bool foundShovel;
+    private bool trackingGold;
 
     void Start()
     {
@@ -37,9 +38,11 @@ public class myTriggerTruck : MonoBehaviour
 
     void OnTriggerEnter(Collider debris)
     {
-        // The collider must have a parent. The parent's name is matched, not the collider's.
-        if (debris.transform.parent.name.Contains("Gold"))
+        // The parent's name is matched, not the collider's. Only the first gold starts a scan
+        // cycle; that cycle runs until the level completes.
+        if (debris.transform.parent != null && debris.transform.parent.name.Contains("Gold") && !trackingGold)
         {
+            trackingGold = true;
             StartCoroutine(myGoldTracker());
         }
     }

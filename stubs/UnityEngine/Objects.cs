@@ -52,6 +52,11 @@ namespace UnityEngine
             obj.destroyed = true;
         }
 
+        /// <summary>
+        /// The stand-in's Destroy already takes effect at once.
+        /// </summary>
+        public static void DestroyImmediate(Object obj) => Destroy(obj);
+
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject copy = (original as GameObject).CopyTree(null);
@@ -191,9 +196,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
+        public Coroutine StartCoroutine(string methodName) => Engine.Start(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null), methodName);
 
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(this, routine);
+
+        /// <summary>
+        /// Stops the coroutines that StartCoroutine(methodName) started.
+        /// </summary>
+        public void StopCoroutine(string methodName) => Engine.Stop(this, null, methodName);
 
         public void StopAllCoroutines() => Engine.Stop(this, null);
 

@@ -111,6 +111,12 @@ public class MenuTests : GameTest
         game.showComplete();
         Assert.True(Get("BeatGame").activeSelf);
         Assert.False(Get("EndMenu").activeSelf);
+        foreach (int replayed in new[] { 4, 999 })
+        {
+            PlayerPrefs.SetInt("levelCurrent", replayed);
+            game.showComplete();
+            Assert.Equal(36, PlayerPrefs.GetInt("levelMaxBeat"));
+        }
     }
 
     [Fact]

@@ -85,6 +85,10 @@ public class PiecesTests : GameTest
         Assert.True(loose.isKinematic);
         loose.gameObject.SendMessage("OnCollisionExit", new Collision(Get("Tractor")));
         Assert.Equal((RigidbodyConstraints.FreezeAll, true), (loose.constraints, loose.isKinematic));
+        Collider ground = Piece("Ground_O(Clone)");
+        loose.gameObject.SendMessage("OnTriggerEnter", ground);
+        Assert.NotNull(ground.transform.parent);
+        Assert.Null(ground.GetComponent<Rigidbody>());
         Assert.DoesNotContain("Exception", Output);
     }
 

@@ -116,7 +116,7 @@ public class TractorTests : GameTest
         Engine.physics += () => GameObject.Find("TriggerArea_front")?.SendMessage("OnTriggerStay", gold);
         Click("Tractor", "onClicked_Flip");
         Engine.Frame();
-        Assert.EndsWith("front", debris.name);
+        Assert.EndsWith("front" + debris.transform.GetInstanceID(), debris.name);
         Assert.Same(Get<Rigidbody>("debrisAttachPoint_front"), debris.GetComponent<FixedJoint>().connectedBody);
         Assert.False(Get("Joystick_Left").activeSelf);
         Assert.True(Get<Rigidbody>("Tractor").isKinematic);
@@ -162,13 +162,17 @@ public class TractorTests : GameTest
         bool inBucket = true;
         Engine.physics += () => { if (inBucket) GameObject.Find("TriggerArea_rear")?.SendMessage("OnTriggerStay", gold); };
         Get("TriggerArea_truck").SendMessage("OnTriggerEnter", gold);
-        Engine.Run(1.9f);
+        Engine.Run(1f);
+        Get("TriggerArea_truck").SendMessage("OnTriggerEnter", gold);
+        Engine.Run(0.9f);
         Assert.False(Get("TriggerArea_rear").activeSelf);
         Engine.Run(0.3f);
         Assert.False(Get("EndMenu").activeSelf);
         Assert.False(Get("TriggerArea_rear").activeSelf);
         inBucket = false;
-        Engine.Run(2.2f);
+        Engine.Run(1.2f);
+        Assert.False(Get("EndMenu").activeSelf);
+        Engine.Run(1f);
         Assert.True(Get("EndMenu").activeSelf);
         Assert.True(Get("Complete").activeSelf);
     }

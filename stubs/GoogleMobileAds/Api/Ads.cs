@@ -107,6 +107,17 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Console.WriteLine("Ads: interstitial shown");
         }
+
+        /// <summary>
+        /// Releases the ad: its handlers are dropped and it can no longer be shown.
+        /// </summary>
+        public void Destroy()
+        {
+            loaded = false;
+            OnAdLoaded = null;
+            OnAdFailedToLoad = null;
+            Console.WriteLine("Ads: interstitial destroyed");
+        }
     }
 
     public class CustomNativeTemplateAd
