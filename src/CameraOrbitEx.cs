@@ -9,19 +9,19 @@ public class CameraOrbitEx : MonoBehaviour {
     public float distance = 6f;
     private float xSpeed = 250.0f;
 	private float ySpeed = 120f;
-	private float yMinLi = -30f;
-	private float yMaxLi = 85f;
+	private float yMinLimit = -30f;
+	private float yMaxLimit = 85f;
 
 
     /// <summary>
     /// Orbits distance away from the target car, facing it: the mouse axes turn the yaw and the
-    /// pitch, and the pitch is kept within yMinLi and yMaxLi.
+    /// pitch, and the pitch is kept within yMinLimit and yMaxLimit.
     /// </summary>
     void LateUpdate () {
         if (target_Car) {
             x += Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime;
             y -= Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime;
-            y = ClampAngle(y, yMinLi, yMaxLi);
+            y = ClampAngle(y, yMinLimit, yMaxLimit);
 
             Quaternion rotation = Quaternion.Euler(y, x, 0);
             transform.rotation = rotation;

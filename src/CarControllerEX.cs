@@ -52,7 +52,7 @@ public class CarControllerEX : MonoBehaviour {
     public AudioSource audioSourceCar;
 
 
-    float starSCar;
+    float soundAccel;
 
     float accel;
     float steer;
@@ -209,7 +209,7 @@ public class CarControllerEX : MonoBehaviour {
             }
         }
             
-        // Counts selected buckets. flipInitialize waits for that many debrisDectionComplete calls.
+        // Counts selected buckets. flipInitialize waits for that many debrisDetectionComplete calls.
         detectionsRequested = 0;
             
         if (PlayerPrefs.GetInt("forkliftSet") == 0)
@@ -232,7 +232,7 @@ public class CarControllerEX : MonoBehaviour {
     }
     private int detectionsRequested;
 
-    public void debrisDectionComplete()
+    public void debrisDetectionComplete()
     {
         debrisDetectionCount++;
         // Equality, not greater-than: extra calls after the count is reached do not start the turn
@@ -584,16 +584,16 @@ public class CarControllerEX : MonoBehaviour {
     void UpdateWheels() {
         float delta = Time.fixedDeltaTime;
 		foreach (WheelData w in wheels) {
-            var worldPos = w.wheelTransform.localPosition;  
+            var localPos = w.wheelTransform.localPosition;  
             WheelHit hit;
             if (w.col.GetGroundHit (out hit)) {
                 // Places the visual wheel one radius above the ground contact, measured along the
                 // tractor's up. Wheels in the air drop wheelOffset below their rest position.
-                worldPos.y -= Vector3.Dot(w.wheelTransform.position - hit.point, transform.up) - wheelRadius;
+                localPos.y -= Vector3.Dot(w.wheelTransform.position - hit.point, transform.up) - wheelRadius;
             } else { 
-                worldPos.y = w.wheelStartPos.y - wheelOffset;
+                localPos.y = w.wheelStartPos.y - wheelOffset;
             }
-            w.wheelTransform.localPosition = worldPos;
+            w.wheelTransform.localPosition = localPos;
             // rpm*360/60 is degrees per second. Example: 60 rpm over 0.02 s adds 7.2 degrees,
             // wrapped to [0,360).
             w.rotation = Mathf.Repeat(w.rotation + delta * w.col.rpm * 360.0f / 60.0f, 360f);
@@ -660,21 +660,21 @@ public class CarControllerEX : MonoBehaviour {
                 tractorRigidbody.drag = 0;
             }
         }
-        starSCar = accel;
+        soundAccel = accel;
     }
 
     void SoundCar() {
         // Any nonzero input eases pitch toward maxPitch at rate 0.8. Zero input eases it toward
         // minPitch at rate 1.5.
-        if (starSCar > 0) {
+        if (soundAccel > 0) {
             audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, maxPitch, Time.deltaTime * 0.8f);
         }
-        else if (starSCar < 0) {
-            if (starSCar < 0) {
+        else if (soundAccel < 0) {
+            if (soundAccel < 0) {
                 audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, maxPitch, Time.deltaTime * 0.8f);
             }
         }
-        else if (starSCar == 0) {
+        else if (soundAccel == 0) {
             audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, minPitch, Time.deltaTime * 1.5f);
         }
     }

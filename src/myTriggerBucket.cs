@@ -98,10 +98,10 @@ public class myTriggerBucket : MonoBehaviour {
 		// A requester containing "truck" is told through the truck trigger; any other requester
 		// goes to the tractor.
 		if(requestedBy.Contains("truck")){
-			myTriggerTruck_script.debrisDectionComplete();
+			myTriggerTruck_script.debrisDetectionComplete();
 		}else{
 
-			CarControllerEX_script.debrisDectionComplete();
+			CarControllerEX_script.debrisDetectionComplete();
 		}
 	}
 

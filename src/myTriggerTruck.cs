@@ -97,7 +97,7 @@ public class myTriggerTruck : MonoBehaviour
         }
     }
 
-    public void debrisDectionComplete()
+    public void debrisDetectionComplete()
     {
         debrisDetectionCount++;
 
