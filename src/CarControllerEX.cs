@@ -567,14 +567,12 @@ public class CarControllerEX : MonoBehaviour {
     }
 
     public void Steer(float mySteerDirection) {//used to getinput of player
-        steer = 0f;
         steer = mySteerDirection;
         CarSteer(steer);
         UpdateWheels();
     }
 
     public void Drive(float myDriveDirection) {//used to getinput of player
-        accel = 0f;
         accel = myDriveDirection;
         CarMove(accel);
         
@@ -670,9 +668,7 @@ public class CarControllerEX : MonoBehaviour {
             audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, maxPitch, Time.deltaTime * 0.8f);
         }
         else if (soundAccel < 0) {
-            if (soundAccel < 0) {
-                audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, maxPitch, Time.deltaTime * 0.8f);
-            }
+            audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, maxPitch, Time.deltaTime * 0.8f);
         }
         else if (soundAccel == 0) {
             audioSourceCar.pitch = Mathf.Lerp(audioSourceCar.pitch, minPitch, Time.deltaTime * 1.5f);

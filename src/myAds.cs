@@ -5,7 +5,7 @@ using GoogleMobileAds.Api;
 
 public class myAds : MonoBehaviour
 {
-    GoogleMobileAds.Api.InterstitialAd myInterstitial;
+    InterstitialAd myInterstitial;
     bool showTestAdsOnly;
     AdRequest myAdRequestBanner;
     AdRequest myAdRequestInterstitial;

@@ -32,7 +32,7 @@ public class myButtonController : MonoBehaviour
                 myButtonGraphic.sprite = mySprites.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite;     // YELLOW
 
                 RectTransform myContent = GameObject.Find("Content").GetComponent<RectTransform>();
-                myContent.localPosition = new Vector3(myContent.localPosition.x,(Mathf.Ceil((float)thisLevelNum/3f)-1f)*120f,myContent.localPosition.z);
+                myContent.localPosition = new Vector3(myContent.localPosition.x,(Mathf.Ceil(thisLevelNum/3f)-1f)*120f,myContent.localPosition.z);
             }
 
             else if(thisLevelNum > PlayerPrefs.GetInt("levelMaxBeat")+1){

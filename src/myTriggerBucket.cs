@@ -50,7 +50,7 @@ public class myTriggerBucket : MonoBehaviour {
 			// so they are unique for the later name comparison.
 			myLastChar = myLastChar.Substring (myLastChar.Length - 1);
 			if(!Char.IsDigit(Char.Parse(myLastChar))){
-				debris.transform.parent.gameObject.name += bucketType + debris.transform.parent.GetInstanceID().ToString();
+				debris.transform.parent.gameObject.name += bucketType + debris.transform.parent.GetInstanceID();
 			}
 			myDetectedDebrisList.Add(debris.transform.parent.gameObject);
 		}else{

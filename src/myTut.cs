@@ -20,7 +20,7 @@ public class myTut : MonoBehaviour {
         myArrow2.SetActive(false);
         myArrow3.SetActive(false);
 
-        myArrows = new GameObject[3];
+        myArrows = new GameObject[totalArrows];
         myArrows[0] = myArrow1;
         myArrows[1] = myArrow2;
         myArrows[2] = myArrow3;

@@ -1,4 +1,3 @@
-#pragma warning disable 0219
 namespace UnityEngine.Purchasing.Security {
 	/// <summary>
 	/// Explicit values keep casts from raw integer states stable even if members are reordered.
