@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): no ad service is reached and
 // nothing is drawn. A load succeeds once the SDK is initialised; what an ad would show or hide is
-// printed. The first commit's AdFailedToLoadEventArgs carries the failures. See README.
+// printed. AdFailedToLoadEventArgs in src/GoogleMobileAds/Api carries the failures. See README.
 using System;
 
 namespace GoogleMobileAds.Api
